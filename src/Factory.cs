@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 
 using Zenrolor.Equips.BaseInfo;
+using Zenrolor.Equips.Connection;
 using Zenrolor.Equips.SetConfig;
 using Zenrolor.PlugIn;
 using Zenrolor.Gui.Workbench;
@@ -456,6 +460,71 @@ namespace Zenrolor.Equips
 				}
 			}
 			return result;
+		}
+
+		#endregion
+
+		#region 连接方式相关
+
+		/// <summary>
+		/// 读取 Config.xml 中的 Connection 节点：mode 为连接方式名，子节点的 value 为其属性值
+		/// </summary>
+		public ConnType GetConfig(XmlNode node)
+		{
+			ConnType connType = NewConnType(node.Attributes["mode"].Value);
+			foreach (XmlNode child in node.ChildNodes)
+			{
+				PropertyInfo prop = connType.GetType().GetProperty(child.Name);
+				if (prop != null && child.Attributes?["value"] != null)
+					prop.SetValue(connType, TypeDescriptor.GetConverter(prop.PropertyType).ConvertFromInvariantString(child.Attributes["value"].Value), null);
+			}
+			return connType;
+		}
+
+		/// <summary>
+		/// 设置连接方式 connName（旧的调用形式）
+		/// </summary>
+		public ConnType SetConfig(string connName, ConnType connType)
+		{
+			return SetConfig(string.Empty, connName, connType);
+		}
+
+		/// <summary>
+		/// 设置品牌 brand 设备的连接方式 connName：connType 属于 connName 时编辑它本身，否则新建并带上 connType 的设置。取消时返回 connType
+		/// </summary>
+		public ConnType SetConfig(string brand, string connName, ConnType connType)
+		{
+			ConnType edit = NewConnType(connName);
+			CopySettings(connType, edit);
+			using (ConnTypeForm form = new ConnTypeForm((brand + " " + connName).Trim(), edit))
+			{
+				if (form.ShowDialog() != DialogResult.OK)
+					return connType;
+			}
+			if (connType == null || connType.Name != connName)
+				return edit;
+			CopySettings(edit, connType);
+			return connType;
+		}
+
+		private ConnType NewConnType(string name)
+		{
+			Type type = typeof(ConnType).Assembly.GetType(typeof(ConnType).Namespace + "." + name + ".ConnType") ?? typeof(ConnType);
+			ConnType connType = (ConnType)Activator.CreateInstance(type);
+			connType.Name = name;
+			return connType;
+		}
+
+		private static void CopySettings(ConnType from, ConnType to)
+		{
+			if (from == null)
+				return;
+			foreach (PropertyInfo prop in to.GetType().GetProperties())
+			{
+				PropertyInfo source = from.GetType().GetProperty(prop.Name);
+				if (prop.Name != "Name" && prop.CanWrite && source != null && source.PropertyType == prop.PropertyType)
+					prop.SetValue(to, source.GetValue(from, null), null);
+			}
 		}
 
 		#endregion

@@ -23,7 +23,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
             InitUIMethod();
 
-            PlcSchema.Instance.ProjectPath = new System.IO.FileInfo(Equips.Connection.Factory.Instance.ConfigFile).Directory.FullName;
+            PlcSchema.Instance.ProjectPath = new System.IO.FileInfo(Equips.Factory.Instance.ConfigFile).Directory.FullName;
 
             this.txtVariable.Text = anotherName;
             this.cmbDataTable.Items.Clear();

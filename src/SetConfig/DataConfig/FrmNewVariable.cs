@@ -91,7 +91,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             // the selection strips this text before looking up or storing a function.
             this.cmbFunction.Items.Add(_selectDefault);
 
-            foreach (string key in Factory.Instance.AllMaths.Keys)
+            foreach (string key in Zenrolor.Maths.Factory.Instance.AllMaths.Keys)
             {
                 this.cmbFunction.Items.Add(key);
             }
@@ -117,8 +117,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             txtName.Text = configEquipFactory.CurrentData.Name.ToString();
             txtStart.Text = configEquipFactory.CurrentData.Start.ToString();
             txtLength.Text = configEquipFactory.CurrentData.Len.ToString();
-            cmbFunction.Text = Factory.Instance.GetMethodName(configEquipFactory.CurrentData.Method.ToString());
-            txtParam.Text = Factory.Instance.GetMethodParameter(configEquipFactory.CurrentData.Method.ToString());
+            cmbFunction.Text = Zenrolor.Maths.Factory.Instance.GetMethodName(configEquipFactory.CurrentData.Method.ToString());
+            txtParam.Text = Zenrolor.Maths.Factory.Instance.GetMethodParameter(configEquipFactory.CurrentData.Method.ToString());
             txtRemark.Text = configEquipFactory.CurrentData.Remark.ToString();
             txtMax.Text = configEquipFactory.CurrentData.Max.ToString();
             txtSubtractor.Text = configEquipFactory.CurrentData.Subtractor.ToString();
@@ -145,7 +145,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             IMath math = null;
             // The placeholder text is removed before the lookup, so choosing it finds no function
             // and the description box is cleared.
-            Factory.Instance.AllMaths.TryGetValue(cmbFunction.Text.Replace(_selectDefault, string.Empty), out math);
+            Zenrolor.Maths.Factory.Instance.AllMaths.TryGetValue(cmbFunction.Text.Replace(_selectDefault, string.Empty), out math);
             if (math == null)
             {
                 this.txtFunction.Text = String.Empty;
