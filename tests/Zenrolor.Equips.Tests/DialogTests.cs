@@ -1,0 +1,204 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+using Zenrolor.Equips.Connection;
+using Zenrolor.Equips.SetConfig;
+using Zenrolor.Equips.SetConfig.DataConfig;
+
+namespace Zenrolor.Equips.Tests
+{
+    public class DialogTests
+    {
+        readonly ConfigEquipFactory factory;
+
+        public DialogTests()
+        {
+            Host.Start();
+            factory = new ConfigEquipFactory(Host.Load(Host.Device("A1", Host.Block)), "Line");
+            factory.ReadConfig();
+        }
+
+        /// <summary>
+        /// Picks brand Sim, model M1 and connection Default (setting its IP in the connection
+        /// dialog) and the template, names the device and clicks OK; gives back the message boxes shown.
+        /// </summary>
+        int AddDevice(Form dialog, string name, string[] controls)
+        {
+            Host.Template();
+            int[] messages = { 0 };
+            using (Host.WhenOpen(f => f is ConnTypeForm, f =>
+            {
+                ((Connection.Default.ConnType)f.Controls.OfType<PropertyGrid>().First().SelectedObject).IP = "127.0.0.2";
+                ((Form)f).AcceptButton.PerformClick();
+            }))
+            using (Host.CloseMessageBox(messages))
+            {
+                Host.Show(dialog, f =>
+                {
+                    Assert.Equal("A2", Host.Get<TextBox>(f, controls[0]).Text);
+                    Host.Get<TextBox>(f, controls[0]).Text = name;
+                    Host.Select(Host.Get<ComboBox>(f, controls[1]), "Sim");
+                    Host.Select(Host.Get<ComboBox>(f, controls[2]), "M1");
+                    Host.Select(Host.Get<ComboBox>(f, controls[3]), "Default");
+                    ListView templates = Host.Get<ListView>(f, controls[4]);
+                    Assert.Equal("Press", templates.Items[1].SubItems[2].Text);
+                    templates.Items[1].Selected = true;
+                    Host.Get<Button>(f, controls[5]).PerformClick();
+                    f.Close();
+                });
+            }
+            return messages[0];
+        }
+
+        void AssertAddedFromTemplate(string name)
+        {
+            ConfigEquip added = factory.AllEquips[name];
+            Assert.Equal(new[] { "Line", "Sim", "M1" }, new[] { added.Project, added.Main.Brand, added.Main.Model });
+            Assert.Equal("127.0.0.2", ((Connection.Default.ConnType)added.Main.ConnType).IP);
+            Assert.Equal(new[] { "D1", "D2" }, added.Group["B1"].Data.Keys);
+        }
+
+        [Fact]
+        public void FrmNewDeviceAddsADeviceOfThePlugInFromItsTemplate()
+        {
+            string[] controls = { "txtName", "cmbBrand", "cmbModel", "cmbType", "lvDevice", "btnOk" };
+            Assert.Equal(0, AddDevice(new FrmNewDevice(factory, true), "Press", controls));
+            AssertAddedFromTemplate("Press");
+            Assert.Equal(1, AddDevice(new FrmNewDevice(factory, true), "A1", controls));
+            Assert.Equal(2, factory.AllEquips.Count);
+        }
+
+        [Fact]
+        public void NewEquipFormAddsADeviceOfThePlugInFromItsTemplate()
+        {
+            string[] controls = { "textBox1", "comboBox1", "comboBox2", "comboBox3", "listViewEquip", "button1" };
+            Assert.Equal(0, AddDevice(new NewEquipForm(factory, true), "Press", controls));
+            AssertAddedFromTemplate("Press");
+            Assert.Equal(1, AddDevice(new NewEquipForm(factory, true), "A1", controls));
+            Assert.Equal(2, factory.AllEquips.Count);
+        }
+
+        int AddBlock(string length)
+        {
+            int[] messages = { 0 };
+            using (Host.CloseMessageBox(messages))
+            {
+                Host.Show(new FrmNewBlock(factory, true), f =>
+                {
+                    Assert.Equal("B2", Host.Get<TextBox>(f, "txtName").Text);
+                    Host.Get<TextBox>(f, "txtBlockNum").Text = "DB3";
+                    Host.Get<TextBox>(f, "txtLength").Text = length;
+                    Host.Select(Host.Get<ComboBox>(f, "cmbPermission"), "Read");
+                    Host.Get<Button>(f, "btnOk").PerformClick();
+                    f.Close();
+                });
+            }
+            return messages[0];
+        }
+
+        [Fact]
+        public void FrmNewBlockAddsABlockToTheDevice()
+        {
+            factory.CurrentEquip = factory.AllEquips["A1"];
+            Assert.Equal(1, AddBlock("0"));
+            Assert.Single(factory.CurrentEquip.Group);
+            Assert.Equal(0, AddBlock("8"));
+            BaseInfo.Group group = factory.CurrentEquip.Group["B2"];
+            Assert.Equal(new object[] { "DB3", 0, 8, FileAccess.Read, true }, new object[] { group.Block, group.Start, group.Len, group.Access, group.IsAutoRead });
+        }
+
+        int AddVariable(string length)
+        {
+            int[] messages = { 0 };
+            using (Host.CloseMessageBox(messages))
+            {
+                Host.Show(new FrmNewVariable(factory, true), f =>
+                {
+                    Assert.Equal("D3", Host.Get<TextBox>(f, "txtName").Text);
+                    Host.Get<TextBox>(f, "txtStart").Text = "3";
+                    Host.Get<TextBox>(f, "txtLength").Text = length;
+                    Host.Select(Host.Get<ComboBox>(f, "cmbFunction"), "Times");
+                    Assert.Contains("Zenrolor.Maths.Times", Host.Get<TextBox>(f, "txtFunction").Text);
+                    Host.Get<TextBox>(f, "txtParam").Text = "2";
+                    Host.Get<TextBox>(f, "txtAnotherName").Text = "out";
+                    Host.Get<Button>(f, "btnOk").PerformClick();
+                    f.Close();
+                });
+            }
+            return messages[0];
+        }
+
+        [Fact]
+        public void FrmNewVariableAddsAVariableWithAFunction()
+        {
+            factory.CurrentEquip = factory.AllEquips["A1"];
+            factory.CurrentGroup = factory.CurrentEquip.Group["B1"];
+            Assert.Equal(1, AddVariable("2"));
+            Assert.Equal(2, factory.CurrentGroup.Data.Count);
+            Assert.Equal(0, AddVariable("1"));
+            BaseInfo.Data data = factory.CurrentGroup.Data["D3"];
+            Assert.Equal(new object[] { 3, 1, "Times(2)", "out" }, new object[] { data.Start, data.Len, data.Method, data.RunName });
+        }
+
+        int MapField(string field)
+        {
+            int[] messages = { 0 };
+            using (Host.CloseMessageBox(messages))
+            {
+                Host.Show(new FrmDataFieldMapper("out"), f =>
+                {
+                    Host.Get<TextBox>(f, "txtDataField").Text = field;
+                    Host.Get<Button>(f, "btnOk").PerformClick();
+                    f.Close();
+                });
+            }
+            return messages[0];
+        }
+
+        [Fact]
+        public void FrmDataFieldMapperWritesTheFieldIntoPlcSchema()
+        {
+            string schema = Path.Combine(Path.GetDirectoryName(Factory.Instance.ConfigFile), "PlcSchema.xml");
+            File.WriteAllText(schema, "<configuration><PlcRecipeWrite><PmtRecipe/></PlcRecipeWrite></configuration>");
+            Assert.Equal(1, MapField(" "));
+            Assert.Equal(1, MapField("Speed"));
+            XmlDocument doc = new XmlDocument();
+            doc.Load(schema);
+            XmlElement add = (XmlElement)doc.SelectSingleNode("//PmtRecipe/add");
+            Assert.Equal("out=Speed", add.GetAttribute("equip") + "=" + add.GetAttribute("field"));
+            Assert.Single(doc.SelectNodes("//add"));
+        }
+
+        [Fact]
+        public void ManageEquipShowsTheConfigurationTreeThatAddsAndSaves()
+        {
+            Factory.Instance.ManageEquip(Host.Window);
+            DataConfigForm view = Host.Window.Controls.OfType<DataConfigForm>().Single();
+            TreeView tree = Host.Get<TreeView>(view, "tvConfig");
+            Button addBlock = Host.Get<Button>(view, "btnAddBlock"), addVariable = Host.Get<Button>(view, "btnAddVariable");
+            Assert.Equal("A1 B1 D1 D2", string.Join(" ", new[] { tree.Nodes[0], tree.Nodes[0].Nodes[0] }
+                .Select(n => n.Text).Concat(tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text))));
+            tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[1];
+            Assert.True(addVariable.Enabled);
+            tree.SelectedNode = tree.Nodes[0];
+            Assert.True(addBlock.Enabled);
+            Assert.False(addVariable.Enabled);
+            using (Host.WhenOpen(f => f is FrmNewBlock && Host.Get<TextBox>(f, "txtName").Text != "", f => Host.Get<Button>(f, "btnOk").PerformClick()))
+            {
+                addBlock.PerformClick();
+            }
+            Assert.Equal("B2", tree.SelectedNode.Text);
+            Assert.True(addVariable.Enabled);
+
+            int changed = 0;
+            System.EventHandler onChanged = (s, e) => changed++;
+            Factory.Instance.OnConfigChanged += onChanged;
+            Host.Get<Button>(view, "btnSave").PerformClick();
+            Factory.Instance.OnConfigChanged -= onChanged;
+            Assert.Equal(1, changed);
+            Assert.Equal(new[] { "B1", "B2" }, Factory.Instance.Get("A1").Group.Keys);
+        }
+    }
+}
