@@ -2,11 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 
 namespace Zenrolor.Equips
 {
     public class DataChange
     {
+        // DataChanging.xml beside Config.xml: <Changing key file class/> entries, and a
+        // <Changed key file class/> entry of the same key for each.
+        private XmlDocument config;
+        private string folder;
+
         public DataChange()
         {
             // Devices are hooked once, at construction. Devices loaded by a later ReadConfig do
@@ -45,7 +51,21 @@ namespace Zenrolor.Equips
         private Dictionary<string, DataChanging> ReadDataChangingXml()
         {
             Dictionary<string, DataChanging> dicDataChanging = new Dictionary<string, DataChanging>();
-            // Always empty, so constructing DataChange currently hooks nothing.
+            if (string.IsNullOrEmpty(Factory.Instance.ConfigFile))
+                return dicDataChanging;
+            folder = Path.GetDirectoryName(Path.GetFullPath(Factory.Instance.ConfigFile));
+            string file = Path.Combine(folder, "DataChanging.xml");
+            if (!File.Exists(file))
+                return dicDataChanging;
+            config = new XmlDocument();
+            config.Load(file);
+            foreach (XmlElement node in config.DocumentElement.SelectNodes("Changing"))
+            {
+                string key = node.GetAttribute("key");
+                DataChanging changing = getDataChanging(FullPath(node), node.GetAttribute("class"), key);
+                if (changing != null)
+                    dicDataChanging[key] = changing;
+            }
             return dicDataChanging;
         }
 
@@ -108,11 +128,20 @@ namespace Zenrolor.Equips
         /// <returns></returns>
         private DataChanged getDataChanged(string key)
         {
-            string fileName = string.Empty;
-            string className = string.Empty;
+            foreach (XmlElement node in config.DocumentElement.SelectNodes("Changed"))
+            {
+                if (node.GetAttribute("key") == key)
+                    return getDataChanging(FullPath(node), node.GetAttribute("class"));
+            }
+            return null;
+        }
 
-            // Both names are empty, so File.Exists fails and this always returns null.
-            return getDataChanging(fileName, className);
+        /// <summary>
+        /// 程序集文件的绝对路径（相对于配置文件夹）
+        /// </summary>
+        private string FullPath(XmlElement node)
+        {
+            return Path.GetFullPath(Path.Combine(folder, node.GetAttribute("file")));
         }
     }    
 }
