@@ -22,20 +22,18 @@ namespace Zenrolor.Equips.Tests
 
         /// <summary>
         /// Picks brand Sim, model M1 and connection Default (setting its IP in the connection
-        /// dialog) and the template, names the device and clicks OK; gives back the message boxes shown.
+        /// dialog) and the template, names the device and clicks OK.
         /// </summary>
         int AddDevice(Form dialog, string name, string[] controls)
         {
             Host.Template();
-            int[] messages = { 0 };
             using (Host.WhenOpen(f => f is ConnTypeForm, f =>
             {
                 ((Connection.Default.ConnType)f.Controls.OfType<PropertyGrid>().First().SelectedObject).IP = "127.0.0.2";
-                ((Form)f).AcceptButton.PerformClick();
+                f.AcceptButton.PerformClick();
             }))
-            using (Host.CloseMessageBox(messages))
             {
-                Host.Show(dialog, f =>
+                return Host.Submit(dialog, controls[5], f =>
                 {
                     Assert.Equal("A2", Host.Get<TextBox>(f, controls[0]).Text);
                     Host.Get<TextBox>(f, controls[0]).Text = name;
@@ -45,11 +43,8 @@ namespace Zenrolor.Equips.Tests
                     ListView templates = Host.Get<ListView>(f, controls[4]);
                     Assert.Equal("Press", templates.Items[1].SubItems[2].Text);
                     templates.Items[1].Selected = true;
-                    Host.Get<Button>(f, controls[5]).PerformClick();
-                    f.Close();
                 });
             }
-            return messages[0];
         }
 
         void AssertAddedFromTemplate(string name)
@@ -82,20 +77,13 @@ namespace Zenrolor.Equips.Tests
 
         int AddBlock(string length)
         {
-            int[] messages = { 0 };
-            using (Host.CloseMessageBox(messages))
+            return Host.Submit(new FrmNewBlock(factory, true), "btnOk", f =>
             {
-                Host.Show(new FrmNewBlock(factory, true), f =>
-                {
-                    Assert.Equal("B2", Host.Get<TextBox>(f, "txtName").Text);
-                    Host.Get<TextBox>(f, "txtBlockNum").Text = "DB3";
-                    Host.Get<TextBox>(f, "txtLength").Text = length;
-                    Host.Select(Host.Get<ComboBox>(f, "cmbPermission"), "Read");
-                    Host.Get<Button>(f, "btnOk").PerformClick();
-                    f.Close();
-                });
-            }
-            return messages[0];
+                Assert.Equal("B2", Host.Get<TextBox>(f, "txtName").Text);
+                Host.Get<TextBox>(f, "txtBlockNum").Text = "DB3";
+                Host.Get<TextBox>(f, "txtLength").Text = length;
+                Host.Select(Host.Get<ComboBox>(f, "cmbPermission"), "Read");
+            });
         }
 
         [Fact]
@@ -111,23 +99,16 @@ namespace Zenrolor.Equips.Tests
 
         int AddVariable(string length)
         {
-            int[] messages = { 0 };
-            using (Host.CloseMessageBox(messages))
+            return Host.Submit(new FrmNewVariable(factory, true), "btnOk", f =>
             {
-                Host.Show(new FrmNewVariable(factory, true), f =>
-                {
-                    Assert.Equal("D3", Host.Get<TextBox>(f, "txtName").Text);
-                    Host.Get<TextBox>(f, "txtStart").Text = "3";
-                    Host.Get<TextBox>(f, "txtLength").Text = length;
-                    Host.Select(Host.Get<ComboBox>(f, "cmbFunction"), "Times");
-                    Assert.Contains("Zenrolor.Maths.Times", Host.Get<TextBox>(f, "txtFunction").Text);
-                    Host.Get<TextBox>(f, "txtParam").Text = "2";
-                    Host.Get<TextBox>(f, "txtAnotherName").Text = "out";
-                    Host.Get<Button>(f, "btnOk").PerformClick();
-                    f.Close();
-                });
-            }
-            return messages[0];
+                Assert.Equal("D3", Host.Get<TextBox>(f, "txtName").Text);
+                Host.Get<TextBox>(f, "txtStart").Text = "3";
+                Host.Get<TextBox>(f, "txtLength").Text = length;
+                Host.Select(Host.Get<ComboBox>(f, "cmbFunction"), "Times");
+                Assert.Contains("Zenrolor.Maths.Times", Host.Get<TextBox>(f, "txtFunction").Text);
+                Host.Get<TextBox>(f, "txtParam").Text = "2";
+                Host.Get<TextBox>(f, "txtAnotherName").Text = "out";
+            });
         }
 
         [Fact]
@@ -144,17 +125,10 @@ namespace Zenrolor.Equips.Tests
 
         int MapField(string field)
         {
-            int[] messages = { 0 };
-            using (Host.CloseMessageBox(messages))
+            return Host.Submit(new FrmDataFieldMapper("out"), "btnOk", f =>
             {
-                Host.Show(new FrmDataFieldMapper("out"), f =>
-                {
-                    Host.Get<TextBox>(f, "txtDataField").Text = field;
-                    Host.Get<Button>(f, "btnOk").PerformClick();
-                    f.Close();
-                });
-            }
-            return messages[0];
+                Host.Get<TextBox>(f, "txtDataField").Text = field;
+            });
         }
 
         [Fact]
@@ -199,6 +173,25 @@ namespace Zenrolor.Equips.Tests
             Factory.Instance.OnConfigChanged -= onChanged;
             Assert.Equal(1, changed);
             Assert.Equal(new[] { "B1", "B2" }, Factory.Instance.Get("A1").Group.Keys);
+        }
+
+        [Fact]
+        public void EditInTheConfigurationViewOpensTheDialogOfTheSelectedItem()
+        {
+            Factory.Instance.ManageEquip(Host.Window);
+            DataConfigForm view = Host.Window.Controls.OfType<DataConfigForm>().Single();
+            TreeView tree = Host.Get<TreeView>(view, "tvConfig");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+            using (Host.WhenOpen(f => f is FrmNewVariable && Host.Get<TextBox>(f, "txtName").Text == "D1", f =>
+            {
+                Host.Get<TextBox>(f, "txtName").Text = "D9";
+                Host.Get<Button>(f, "btnOk").PerformClick();
+            }))
+            {
+                Host.Get<Button>(view, "btnEdit").PerformClick();
+            }
+            Assert.Equal("D9", tree.SelectedNode.Text);
+            Assert.Equal(new[] { "D2", "D9" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t));
         }
     }
 }

@@ -93,11 +93,24 @@ namespace Zenrolor.Equips.Tests
             return WhenOpen(f => f.GetType().Name == "MessageBoxForm", f => { closed[0]++; f.Close(); });
         }
 
-        /// <summary>Shows the dialog modally; once it is shown, fill runs on it.</summary>
-        public static DialogResult Show(Form dialog, Action<Form> fill)
+        /// <summary>
+        /// Shows the dialog modally; once it is shown, fill runs on it, then its OK button is
+        /// clicked and it is closed. Gives back how many message boxes it showed.
+        /// </summary>
+        public static int Submit(Form dialog, string ok, Action<Form> fill)
         {
-            dialog.Shown += (s, e) => fill(dialog);
-            return dialog.ShowDialog();
+            int[] messages = { 0 };
+            using (CloseMessageBox(messages))
+            {
+                dialog.Shown += (s, e) =>
+                {
+                    fill(dialog);
+                    Get<Button>(dialog, ok).PerformClick();
+                    dialog.Close();
+                };
+                dialog.ShowDialog();
+            }
+            return messages[0];
         }
     }
 }
