@@ -105,15 +105,14 @@ namespace Zenrolor.Equips.SetConfig
         {
             using (editor)
             {
-                if (editor.ShowDialog() == DialogResult.OK)
-                {
-                    FillTree();
-                }
+                editor.ShowDialog();
+                FillTree();
             }
         }
 
         private void btnAddDevice_Click(object sender, EventArgs e)
         {
+            configEquipFactory.CurrentEquip = null;
             ShowEditor(new FrmNewDevice(configEquipFactory, true));
         }
 

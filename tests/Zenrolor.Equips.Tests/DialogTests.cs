@@ -26,24 +26,26 @@ namespace Zenrolor.Equips.Tests
         /// </summary>
         int AddDevice(Form dialog, string name, string[] controls)
         {
+            return Host.Submit(dialog, controls[5], f => FillDevice(f, name, controls));
+        }
+
+        void FillDevice(Form f, string name, string[] controls)
+        {
             Host.Template();
-            using (Host.WhenOpen(f => f is ConnTypeForm, f =>
+            using (Host.WhenOpen(c => c is ConnTypeForm, c =>
             {
-                ((Connection.Default.ConnType)f.Controls.OfType<PropertyGrid>().First().SelectedObject).IP = "127.0.0.2";
-                f.AcceptButton.PerformClick();
+                ((Connection.Default.ConnType)c.Controls.OfType<PropertyGrid>().First().SelectedObject).IP = "127.0.0.2";
+                c.AcceptButton.PerformClick();
             }))
             {
-                return Host.Submit(dialog, controls[5], f =>
-                {
-                    Assert.Equal("A2", Host.Get<TextBox>(f, controls[0]).Text);
-                    Host.Get<TextBox>(f, controls[0]).Text = name;
-                    Host.Select(Host.Get<ComboBox>(f, controls[1]), "Sim");
-                    Host.Select(Host.Get<ComboBox>(f, controls[2]), "M1");
-                    Host.Select(Host.Get<ComboBox>(f, controls[3]), "Default");
-                    ListView templates = Host.Get<ListView>(f, controls[4]);
-                    Assert.Equal("Press", templates.Items[1].SubItems[2].Text);
-                    templates.Items[1].Selected = true;
-                });
+                Assert.Equal("A2", Host.Get<TextBox>(f, controls[0]).Text);
+                Host.Get<TextBox>(f, controls[0]).Text = name;
+                Host.Select(Host.Get<ComboBox>(f, controls[1]), "Sim");
+                Host.Select(Host.Get<ComboBox>(f, controls[2]), "M1");
+                Host.Select(Host.Get<ComboBox>(f, controls[3]), "Default");
+                ListView templates = Host.Get<ListView>(f, controls[4]);
+                Assert.Equal("Press", templates.Items[1].SubItems[2].Text);
+                templates.Items[1].Selected = true;
             }
         }
 
@@ -55,10 +57,12 @@ namespace Zenrolor.Equips.Tests
             Assert.Equal(new[] { "D1", "D2" }, added.Group["B1"].Data.Keys);
         }
 
+        static readonly string[] FrmNewDeviceControls = { "txtName", "cmbBrand", "cmbModel", "cmbType", "lvDevice", "btnOk" };
+
         [Fact]
         public void FrmNewDeviceAddsADeviceOfThePlugInFromItsTemplate()
         {
-            string[] controls = { "txtName", "cmbBrand", "cmbModel", "cmbType", "lvDevice", "btnOk" };
+            string[] controls = FrmNewDeviceControls;
             Assert.Equal(0, AddDevice(new FrmNewDevice(factory, true), "Press", controls));
             AssertAddedFromTemplate("Press");
             Assert.Equal(1, AddDevice(new FrmNewDevice(factory, true), "A1", controls));
@@ -192,6 +196,38 @@ namespace Zenrolor.Equips.Tests
             }
             Assert.Equal("D9", tree.SelectedNode.Text);
             Assert.Equal(new[] { "D2", "D9" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t));
+        }
+
+        [Fact]
+        public void AddingADeviceInTheConfigurationViewLeavesTheSelectedDeviceItsConnection()
+        {
+            Factory.Instance.ManageEquip(Host.Window);
+            DataConfigForm view = Host.Window.Controls.OfType<DataConfigForm>().Single();
+            TreeView tree = Host.Get<TreeView>(view, "tvConfig");
+            Button addDevice = Host.Get<Button>(view, "btnAddDevice");
+            tree.SelectedNode = tree.Nodes[0];
+            using (Host.WhenOpen(f => f is FrmNewDevice, f => f.Close()))
+            {
+                addDevice.PerformClick();
+            }
+            Assert.Null(tree.SelectedNode);
+            Assert.False(Host.Get<Button>(view, "btnEdit").Enabled);
+
+            tree.SelectedNode = tree.Nodes[0];
+            using (Host.WhenOpen(f => f is FrmNewDevice && Host.Get<TextBox>(f, "txtName").Text != "", f =>
+            {
+                FillDevice(f, "Press", FrmNewDeviceControls);
+                Host.Get<Button>(f, "btnOk").PerformClick();
+            }))
+            {
+                addDevice.PerformClick();
+            }
+            Assert.Equal("Press", tree.SelectedNode.Text);
+            Host.Get<Button>(view, "btnSave").PerformClick();
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Factory.Instance.ConfigFile);
+            Assert.Equal(new[] { "A1 127.0.0.1", "Press 127.0.0.2" }, doc.SelectNodes("//Equip").Cast<XmlElement>()
+                .Select(e => e.GetAttribute("name") + " " + ((XmlElement)e.SelectSingleNode("Main/Connection/IP")).GetAttribute("value")).OrderBy(t => t));
         }
     }
 }
