@@ -51,7 +51,10 @@ namespace Zenrolor.Equips.SetConfig
             object current = (object)configEquipFactory.CurrentData ?? (object)configEquipFactory.CurrentGroup ?? configEquipFactory.CurrentEquip;
             TreeNode selected = null;
             tvConfig.BeginUpdate();
+            // On Mono, clearing moves the selection to the next node; the factory keeps its own.
+            tvConfig.AfterSelect -= tvConfig_AfterSelect;
             tvConfig.Nodes.Clear();
+            tvConfig.AfterSelect += tvConfig_AfterSelect;
             foreach (ConfigEquip equip in configEquipFactory.AllEquips.Values)
             {
                 TreeNode equipNode = AddNode(tvConfig.Nodes, equip.Name, equip, current, ref selected);

@@ -201,6 +201,7 @@ namespace Zenrolor.Equips.Tests
         [Fact]
         public void AddingADeviceInTheConfigurationViewLeavesTheSelectedDeviceItsConnection()
         {
+            Host.Load(Host.Device("A1", Host.Block), Host.Device("Oven", ""));
             Factory.Instance.ManageEquip(Host.Window);
             DataConfigForm view = Host.Window.Controls.OfType<DataConfigForm>().Single();
             TreeView tree = Host.Get<TreeView>(view, "tvConfig");
@@ -226,7 +227,7 @@ namespace Zenrolor.Equips.Tests
             Host.Get<Button>(view, "btnSave").PerformClick();
             XmlDocument doc = new XmlDocument();
             doc.Load(Factory.Instance.ConfigFile);
-            Assert.Equal(new[] { "A1 127.0.0.1", "Press 127.0.0.2" }, doc.SelectNodes("//Equip").Cast<XmlElement>()
+            Assert.Equal(new[] { "A1 127.0.0.1", "Oven 127.0.0.1", "Press 127.0.0.2" }, doc.SelectNodes("//Equip").Cast<XmlElement>()
                 .Select(e => e.GetAttribute("name") + " " + ((XmlElement)e.SelectSingleNode("Main/Connection/IP")).GetAttribute("value")).OrderBy(t => t));
         }
     }
