@@ -1,5 +1,5 @@
 // Starts Zenrolor.Equips as the workbench would: registers its strings, opens the project's
-// Config.xml, prints what the devices read and shows the configuration view.
+// Config.xml, prints what the devices read, hooks the data checks and shows the configuration view.
 using System;
 using System.IO;
 using System.Resources;
@@ -34,6 +34,7 @@ namespace Zenrolor.Equips.Example
         {
             factory.SetAllReadDataEvent(PrintReading);
             factory.SetAllExceptEvent((sender, ex) => Console.WriteLine(((BaseEquip)sender).Name + ": " + ex.Message));
+            new DataChange();
             factory.AllOpen();
             factory.AllReadStart();
         }
