@@ -62,10 +62,9 @@ namespace Zenrolor.Equips.Tests
         [Fact]
         public void FrmNewDeviceAddsADeviceOfThePlugInFromItsTemplate()
         {
-            string[] controls = FrmNewDeviceControls;
-            Assert.Equal(0, AddDevice(new FrmNewDevice(factory, true), "Press", controls));
+            Assert.Equal(0, AddDevice(new FrmNewDevice(factory, true), "Press", FrmNewDeviceControls));
             AssertAddedFromTemplate("Press");
-            Assert.Equal(1, AddDevice(new FrmNewDevice(factory, true), "A1", controls));
+            Assert.Equal(1, AddDevice(new FrmNewDevice(factory, true), "A1", FrmNewDeviceControls));
             Assert.Equal(2, factory.AllEquips.Count);
         }
 
