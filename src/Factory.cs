@@ -419,11 +419,11 @@ namespace Zenrolor.Equips
 				// in the readings.
 				if (found && data != null)
 					value = data.Value;
-				// A name whose value is still null stays in the text. Replace swaps every
-				// occurrence, including ones inside longer names, so for param "a" in "a+ab" both
-				// the "a" and the start of "ab" change.
+				// A name whose value is still null stays in the text. Only whole parameters between
+				// the brackets and commas are swapped, so for param "a" in "F(a,ab)" "ab" stays.
 				if (found && value != null)
-					method = method.Replace(param, value.ToString());
+					method = System.Text.RegularExpressions.Regex.Replace(method,
+						@"(?<=[(,]\s*)" + System.Text.RegularExpressions.Regex.Escape(param) + @"(?=\s*[,)])", m => value.ToString());
 			}
 			return method;
 		}
@@ -450,14 +450,14 @@ namespace Zenrolor.Equips
 							found = true;
 							result = data;
 							dd = data;
-							// Exits only the inner loop; the group loop breaks on found, but the
-							// device loop keeps running to its end without matching again.
 							break;
 						}
 					}
 					if (found)
 						break;
 				}
+				if (found)
+					break;
 			}
 			return result;
 		}

@@ -153,15 +153,18 @@ namespace Zenrolor.Equips.SetConfig
                 Directory.CreateDirectory(Path.GetDirectoryName(_configFile));
             }
             XmlDocument doc = new XmlDocument();
-            // The file is first overwritten with an empty root element and reloaded; if the
-            // process fails after this point, the previous configuration is already lost.
-            XmlTextWriter Writer = new XmlTextWriter(_configFile, Encoding.UTF8);
+            // The empty root element is built in memory; the file is written only once the whole
+            // document is complete, so a failure below leaves the previous configuration intact.
+            MemoryStream stream = new MemoryStream();
+            XmlTextWriter Writer = new XmlTextWriter(stream, Encoding.UTF8);
             Writer.WriteStartDocument();
             Writer.WriteStartElement("EquipFactory");
             Writer.WriteEndElement();
             Writer.WriteEndDocument();
+            Writer.Flush();
+            stream.Position = 0;
+            doc.Load(stream);
             Writer.Close();
-            doc.Load(_configFile);
             XmlNode Equipfactory = doc.DocumentElement;
             foreach (ConfigEquip equip in AllEquips.Values)
             {
@@ -663,9 +666,8 @@ namespace Zenrolor.Equips.SetConfig
             //支持按组范围生成多台设备，一份配置复制到多台设备
             if (!isConfigEquip)
             {
-                // The result is used only on the non-grouped path; when grouping is on, every
-                // numbered copy gets its own plugin instance instead.
-                BaseEquip equip2 = ToEquip(equip);
+                // Only the non-grouped path converts the definition itself; when grouping is on,
+                // every numbered copy gets its own plugin instance instead.
                 if (equip.IsEnableGroup)
                 {
                     //生成设备名集合如：["1", "2", "5-7"] 
@@ -715,11 +717,10 @@ namespace Zenrolor.Equips.SetConfig
                                     //keyname的值,也要修改为新的设备名
                                     //<Data name="BatchTotal" start="210" keyname="" len="2" max="" method="Int" remark="批次累计" runname="" subtractor="">
                                     string tmpKeyName = equip.Group[strGroupKey].Data[strDataKey].KeyName;
-                                    // The new key keeps everything from the first dot on and
+                                    // The new key keeps everything after the base equipment name and
                                     // replaces only the equipment part, e.g. "Line.G1.Total"
-                                    // becomes "Line3.G1.Total"; a key without a dot makes IndexOf
-                                    // return -1 and Substring throw.
-                                    newData.KeyName = newBaseEquip.Name + tmpKeyName.Substring(tmpKeyName.IndexOf("."));
+                                    // becomes "Line3.G1.Total".
+                                    newData.KeyName = newBaseEquip.Name + tmpKeyName.Substring(equip.Name.Length);
                                     newData.LastBeforeMathValue = equip.Group[strGroupKey].Data[strDataKey].LastBeforeMathValue;
                                     newData.Len = equip.Group[strGroupKey].Data[strDataKey].Len;
                                     newData.Max = equip.Group[strGroupKey].Data[strDataKey].Max;
@@ -750,6 +751,7 @@ namespace Zenrolor.Equips.SetConfig
                 }
                 else
                 {
+                    BaseEquip equip2 = ToEquip(equip);
                     //加入字典项
                     Result.Add(equip2.Name, equip2);
                 }

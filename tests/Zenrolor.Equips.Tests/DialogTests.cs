@@ -57,7 +57,24 @@ namespace Zenrolor.Equips.Tests
             Assert.Equal(new[] { "D1", "D2" }, added.Group["B1"].Data.Keys);
         }
 
-        static readonly string[] FrmNewDeviceControls = { "txtName", "cmbBrand", "cmbModel", "cmbType", "lvDevice", "btnOk" };
+        /// <summary>
+        /// Edits with no current device: the details button before any choice, then a device
+        /// without a template.
+        /// </summary>
+        void EditWithNoCurrentDevice(Form dialog, string[] controls)
+        {
+            factory.CurrentEquip = null;
+            Assert.Equal(0, Host.Submit(dialog, controls[5], f =>
+            {
+                Host.Get<Button>(f, controls[6]).PerformClick();
+                FillDevice(f, "Oven", controls);
+                Host.Get<ListView>(f, controls[4]).SelectedItems.Clear();
+            }));
+            Assert.Equal("127.0.0.2", ((Connection.Default.ConnType)factory.AllEquips["Oven"].Main.ConnType).IP);
+            Assert.Empty(factory.AllEquips["Oven"].Group);
+        }
+
+        static readonly string[] FrmNewDeviceControls = { "txtName", "cmbBrand", "cmbModel", "cmbType", "lvDevice", "btnOk", "btnDetail" };
 
         [Fact]
         public void FrmNewDeviceAddsADeviceOfThePlugInFromItsTemplate()
@@ -66,23 +83,25 @@ namespace Zenrolor.Equips.Tests
             AssertAddedFromTemplate("Press");
             Assert.Equal(1, AddDevice(new FrmNewDevice(factory, true), "A1", FrmNewDeviceControls));
             Assert.Equal(2, factory.AllEquips.Count);
+            EditWithNoCurrentDevice(new FrmNewDevice(factory, false), FrmNewDeviceControls);
         }
 
         [Fact]
         public void NewEquipFormAddsADeviceOfThePlugInFromItsTemplate()
         {
-            string[] controls = { "textBox1", "comboBox1", "comboBox2", "comboBox3", "listViewEquip", "button1" };
+            string[] controls = { "textBox1", "comboBox1", "comboBox2", "comboBox3", "listViewEquip", "button1", "button2" };
             Assert.Equal(0, AddDevice(new NewEquipForm(factory, true), "Press", controls));
             AssertAddedFromTemplate("Press");
             Assert.Equal(1, AddDevice(new NewEquipForm(factory, true), "A1", controls));
             Assert.Equal(2, factory.AllEquips.Count);
+            EditWithNoCurrentDevice(new NewEquipForm(factory, false), controls);
         }
 
-        int AddBlock(string length)
+        int AddBlock(string name, string length, bool isNew = true)
         {
-            return Host.Submit(new FrmNewBlock(factory, true), "btnOk", f =>
+            return Host.Submit(new FrmNewBlock(factory, isNew), "btnOk", f =>
             {
-                Assert.Equal("B2", Host.Get<TextBox>(f, "txtName").Text);
+                Assert.Equal(name, Host.Get<TextBox>(f, "txtName").Text);
                 Host.Get<TextBox>(f, "txtBlockNum").Text = "DB3";
                 Host.Get<TextBox>(f, "txtLength").Text = length;
                 Host.Select(Host.Get<ComboBox>(f, "cmbPermission"), "Read");
@@ -93,18 +112,21 @@ namespace Zenrolor.Equips.Tests
         public void FrmNewBlockAddsABlockToTheDevice()
         {
             factory.CurrentEquip = factory.AllEquips["A1"];
-            Assert.Equal(1, AddBlock("0"));
+            Assert.Equal(1, AddBlock("B2", "0"));
             Assert.Single(factory.CurrentEquip.Group);
-            Assert.Equal(0, AddBlock("8"));
+            Assert.Equal(0, AddBlock("B2", "8"));
             BaseInfo.Group group = factory.CurrentEquip.Group["B2"];
             Assert.Equal(new object[] { "DB3", 0, 8, FileAccess.Read, true }, new object[] { group.Block, group.Start, group.Len, group.Access, group.IsAutoRead });
+            factory.CurrentGroup = null;
+            Assert.Equal(0, AddBlock("B3", "8", false));
+            Assert.Equal(new[] { "B1", "B2", "B3" }, factory.CurrentEquip.Group.Keys);
         }
 
-        int AddVariable(string length)
+        int AddVariable(string name, string length, bool isNew = true)
         {
-            return Host.Submit(new FrmNewVariable(factory, true), "btnOk", f =>
+            return Host.Submit(new FrmNewVariable(factory, isNew), "btnOk", f =>
             {
-                Assert.Equal("D3", Host.Get<TextBox>(f, "txtName").Text);
+                Assert.Equal(name, Host.Get<TextBox>(f, "txtName").Text);
                 Host.Get<TextBox>(f, "txtStart").Text = "3";
                 Host.Get<TextBox>(f, "txtLength").Text = length;
                 Host.Select(Host.Get<ComboBox>(f, "cmbFunction"), "Times");
@@ -119,11 +141,14 @@ namespace Zenrolor.Equips.Tests
         {
             factory.CurrentEquip = factory.AllEquips["A1"];
             factory.CurrentGroup = factory.CurrentEquip.Group["B1"];
-            Assert.Equal(1, AddVariable("2"));
+            Assert.Equal(1, AddVariable("D3", "2"));
             Assert.Equal(2, factory.CurrentGroup.Data.Count);
-            Assert.Equal(0, AddVariable("1"));
+            Assert.Equal(0, AddVariable("D3", "1"));
             BaseInfo.Data data = factory.CurrentGroup.Data["D3"];
             Assert.Equal(new object[] { 3, 1, "Times(2)", "out" }, new object[] { data.Start, data.Len, data.Method, data.RunName });
+            factory.CurrentData = null;
+            Assert.Equal(0, AddVariable("D4", "1", false));
+            Assert.Equal(new[] { "D1", "D2", "D3", "D4" }, factory.CurrentGroup.Data.Keys);
         }
 
         int MapField(string field)

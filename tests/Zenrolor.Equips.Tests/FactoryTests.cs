@@ -106,13 +106,15 @@ namespace Zenrolor.Equips.Tests
             Host.Load(Host.Device("Press", "<Group name=\"B1\" start=\"0\" block=\"1\" len=\"3\"><Data>"
                 + "<Data name=\"D1\" start=\"0\" len=\"1\" runname=\"speed\"/>"
                 + "<Data name=\"D2\" start=\"1\" len=\"1\" runname=\"out\" method=\"Times(Press.B1.D1)\"/>"
-                + "<Data name=\"D3\" start=\"1\" len=\"2\" runname=\"total\" method=\"Sum()\"/></Data></Group>"));
+                + "<Data name=\"D3\" start=\"1\" len=\"2\" runname=\"total\" method=\"Sum()\"/>"
+                + "<Data name=\"Time\" start=\"0\" len=\"1\"/><Data name=\"D4\" start=\"1\" len=\"1\" runname=\"t4\" method=\"Times(Time)\"/></Data></Group>"));
             BaseEquip press = Factory.Instance.Get("Press");
             Factory.Instance.AllOpen();
             press.Write(1, 0, new object[] { 5, 3, 4 });
             Factory.Instance.Read();
             Assert.Equal(15d, Factory.Instance.readEventArgs.Data["Press.B1.D2"]);
             Assert.Equal(7d, Factory.Instance.readEventArgs.Data["Press.B1.D3"]);
+            Assert.Equal(15d, Factory.Instance.readEventArgs.Data["Press.B1.D4"]);
 
             press.Write(1, 0, new object[] { 6 });
             Factory.Instance.Read();
@@ -144,6 +146,12 @@ namespace Zenrolor.Equips.Tests
             Data data = group.Data["D1"];
             Assert.Equal(new object[] { "速度", 1, 2, "speed", "10", "1", "Times(2)", true, "Line.B1.D1" },
                 new object[] { data.Remark, data.Start, data.Len, data.RunName, data.Max, data.Subtractor, data.Method, data.IsSave, data.KeyName });
+
+            group.Remark = null;
+            Assert.Throws<NullReferenceException>(() => factory.SaveConfig());
+            factory = new ConfigEquipFactory(file, "Line");
+            factory.ReadConfig();
+            Assert.Equal("块", factory.AllEquips["Line"].Group["B1"].Remark);
         }
     }
 }

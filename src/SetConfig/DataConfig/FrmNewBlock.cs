@@ -85,7 +85,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
         string text5 = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg5"));
         MessageBox.Show(text5, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
       } else {
-        if (this.isNew) {
+        if (this.isNew || (this.configEquipFactory.CurrentGroup == null)) {
           this.configEquipFactory.CurrentGroup = new Zenrolor.Equips.BaseInfo.Group();
         } else {
           // In edit mode the old entry is removed under its old name before the fields change, so
@@ -304,8 +304,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
     private bool SameGroupName(string name) {
       foreach (Zenrolor.Equips.BaseInfo.Group group in this.configEquipFactory.CurrentEquip.Group.Values) {
         // In edit mode the group's own current name does not count as a clash, so saving without
-        // renaming passes. A new block matches against every name.
-        if (group.Name.Equals(name) && (this.isNew || (group.Name != this.configEquipFactory.CurrentGroup.Name))) {
+        // renaming passes. A new block, or an edit with no current group, matches against every name.
+        if (group.Name.Equals(name) && (this.isNew || (this.configEquipFactory.CurrentGroup == null) || (group.Name != this.configEquipFactory.CurrentGroup.Name))) {
           return true;
         }
       }

@@ -227,6 +227,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.lblRange.Size = new System.Drawing.Size(29, 12);
             this.lblRange.TabIndex = 92;
             this.lblRange.Text = "范围";
+            this.lblRange.Visible = false;
             // 
             // txtRange
             // 
@@ -234,6 +235,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.txtRange.Name = "txtRange";
             this.txtRange.Size = new System.Drawing.Size(78, 21);
             this.txtRange.TabIndex = 3;
+            this.txtRange.Visible = false;
             // 
             // btnCancel
             // 

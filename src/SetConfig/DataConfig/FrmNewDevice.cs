@@ -149,7 +149,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             {
                 if (item.Name.Equals(name))
                 {
-                    if (isNew)
+                    if (isNew || configEquipFactory.CurrentEquip == null)
                     {
                         return true;
                     }
@@ -393,7 +393,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             {
                 return;
             }
-            if (string.IsNullOrWhiteSpace(brandInfo))
+            if (string.IsNullOrWhiteSpace(modelInfo))
             {
                 return;
             }
@@ -670,8 +670,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             else
             {
                 // When editing without a template, the existing CurrentEquip object is changed in
-                // place rather than replaced.
-                if (isNew)
+                // place rather than replaced; with none, one is made.
+                if (isNew || configEquipFactory.CurrentEquip == null)
                 {
                     configEquipFactory.CurrentEquip = new ConfigEquip();
                 }

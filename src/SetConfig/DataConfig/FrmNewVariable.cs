@@ -170,15 +170,15 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
         /// <returns></returns>
         private bool SameDataName(string name)
         {
-            // With isNew, any match counts as a duplicate. When editing, only a match whose name
-            // differs from CurrentData's own name counts, so keeping the current name is allowed.
-            // Both branches read CurrentGroup, and the edit branch also reads CurrentData, so both
-            // must be set before the dialog opens.
+            // With isNew, or an edit with no current data, any match counts as a duplicate. When
+            // editing, only a match whose name differs from CurrentData's own name counts, so
+            // keeping the current name is allowed. Both branches read CurrentGroup, so it must be
+            // set before the dialog opens.
             foreach (BaseInfo.Data data in configEquipFactory.CurrentGroup.Data.Values)
             {
                 if (data.Name.Equals(name))
                 {
-                    if (isNew)
+                    if (isNew || configEquipFactory.CurrentData == null)
                         return true;
                     else if (data.Name != configEquipFactory.CurrentData.Name)
                         return true;
@@ -232,7 +232,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                 MessageBox.Show(msg9, Zenrolor.Basic.LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
-            if (isNew)
+            if (isNew || configEquipFactory.CurrentData == null)
             {
                 configEquipFactory.CurrentData = new BaseInfo.Data();
             }
@@ -285,7 +285,10 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                 MessageBox.Show(msg10, Zenrolor.Basic.LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
-            new FrmDataFieldMapper(this.txtAnotherName.Text).ShowDialog(this);
+            using (FrmDataFieldMapper mapper = new FrmDataFieldMapper(this.txtAnotherName.Text))
+            {
+                mapper.ShowDialog(this);
+            }
         }
 
         private void btnCancel_Click(object sender, EventArgs e)

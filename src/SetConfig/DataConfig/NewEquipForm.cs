@@ -155,7 +155,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             {
                 if (item.Name.Equals(name))
                 {
-                    if (isNew)
+                    if (isNew || this.configEquipFactory.CurrentEquip == null)
                     {
                         return true;
                     }
@@ -464,8 +464,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                     else
                     {
                         // In edit mode without a template, the existing CurrentEquip object is
-                        // changed in place instead of being replaced.
-                        if (isNew)
+                        // changed in place instead of being replaced; with none, one is made.
+                        if (isNew || this.configEquipFactory.CurrentEquip == null)
                         {
                             this.configEquipFactory.CurrentEquip = new ConfigEquip();
                         }
@@ -678,8 +678,11 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
         {
             string conTypeName = string.Empty;
 
-            conTypeName = ((Item)this.comboBox3.SelectedItem).Key;
-            conTypeName = conTypeName.Replace(this._selectDefault, string.Empty);
+            if (this.comboBox3.SelectedItem != null)
+            {
+                conTypeName = ((Item)this.comboBox3.SelectedItem).Key;
+                conTypeName = conTypeName.Replace(this._selectDefault, string.Empty);
+            }
             if (String.IsNullOrWhiteSpace(conTypeName))
             {
                 ConnType = null;
@@ -946,6 +949,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.lblRange.Size = new System.Drawing.Size(29, 12);
             this.lblRange.TabIndex = 92;
             this.lblRange.Text = "范围";
+            this.lblRange.Visible = false;
             // 
             // txtRange
             // 
@@ -953,6 +957,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.txtRange.Name = "txtRange";
             this.txtRange.Size = new System.Drawing.Size(78, 21);
             this.txtRange.TabIndex = 3;
+            this.txtRange.Visible = false;
             // 
             // NewEquipForm
             // 
