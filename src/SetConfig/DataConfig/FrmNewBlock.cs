@@ -56,34 +56,34 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
     }
 
     private void btnOk_Click(object sender, EventArgs e) {
-      int result = 0;
+      int start = 0;
       // Start must be a whole number of zero or more. Length must be at least 1, so "0" is
       // rejected.
-      if (!int.TryParse(this.txtStart.Text, out result)) {
+      if (!int.TryParse(this.txtStart.Text, out start)) {
         string message = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg1"));
         MessageBox.Show(message, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         return;
       }
-      if (result < 0) {
-        string text2 = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg2"));
-        MessageBox.Show(text2, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+      if (start < 0) {
+        string message = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg2"));
+        MessageBox.Show(message, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         return;
       }
-      int num2 = 0;
-      if (!int.TryParse(this.txtLength.Text, out num2)) {
-        string text3 = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg3"));
-        MessageBox.Show(text3, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+      int length = 0;
+      if (!int.TryParse(this.txtLength.Text, out length)) {
+        string message = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg3"));
+        MessageBox.Show(message, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         return;
       }
-      if (num2 <= 0) {
-        string text4 = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg4"));
-        MessageBox.Show(text4, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+      if (length <= 0) {
+        string message = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg4"));
+        MessageBox.Show(message, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         return;
       }
       // Uniqueness is checked only after both numbers pass. An empty name is not rejected here.
       if (this.SameGroupName(this.txtName.Text)) {
-        string text5 = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg5"));
-        MessageBox.Show(text5, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        string message = StringParser.Parse(ResourceService.GetString("Zenrolor_Dialog_FrmNewBlock_msg5"));
+        MessageBox.Show(message, LanguageHelper.Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
       } else {
         if (this.isNew || (this.configEquipFactory.CurrentGroup == null)) {
           this.configEquipFactory.CurrentGroup = new Zenrolor.Equips.BaseInfo.Group();
@@ -95,8 +95,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
         this.configEquipFactory.CurrentGroup.Name = this.txtName.Text;
         // Block is stored as free text with no numeric check.
         this.configEquipFactory.CurrentGroup.Block = this.txtBlockNum.Text;
-        this.configEquipFactory.CurrentGroup.Start = result;
-        this.configEquipFactory.CurrentGroup.Len = num2;
+        this.configEquipFactory.CurrentGroup.Start = start;
+        this.configEquipFactory.CurrentGroup.Len = length;
         this.configEquipFactory.CurrentGroup.IsAutoRead = this.cbAutoRead.Checked;
         // Items are Read, Write, ReadWrite, so index 0..2 plus one gives FileAccess 1..3 (Read=1,
         // Write=2, ReadWrite=3). Reordering the list or adding an item changes the stored access.
@@ -128,11 +128,11 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
       // Also falls back to defaults when there is no current group to edit, even if opened in edit
       // mode.
       if (this.isNew || (this.configEquipFactory.CurrentGroup == null)) {
-        int num = 0;
+        int index = 0;
         // Tries B1, B2, ... and stops at the first name not already used on the current equipment.
         do {
-          num++;
-          this.txtName.Text = "B" + num.ToString();
+          index++;
+          this.txtName.Text = "B" + index.ToString();
         }
         while (this.SameGroupName(this.txtName.Text));
         this.txtBlockNum.Text = string.Empty;
@@ -172,94 +172,94 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
       this.cbAutoRead = new CheckBox();
       this.btnCancel = new Button();
       base.SuspendLayout();
-      this.btnOk.Location = new Point(0xb5, 0xdd);
+      this.btnOk.Location = new Point(181, 221);
       this.btnOk.Name = "btnOk";
-      this.btnOk.Size = new Size(0x4b, 0x17);
+      this.btnOk.Size = new Size(75, 23);
       this.btnOk.TabIndex = 8;
       this.btnOk.Text = "确定(&O)";
       this.btnOk.UseVisualStyleBackColor = true;
       this.btnOk.Click += new EventHandler(this.btnOk_Click);
-      this.txtName.Location = new Point(0x5f, 0x10);
+      this.txtName.Location = new Point(95, 16);
       this.txtName.MaxLength = 20;
       this.txtName.Name = "txtName";
-      this.txtName.Size = new Size(0xec, 0x15);
+      this.txtName.Size = new Size(236, 21);
       this.txtName.TabIndex = 1;
-      this.txtLength.Location = new Point(0x5f, 0x76);
+      this.txtLength.Location = new Point(95, 118);
       this.txtLength.MaxLength = 20;
       this.txtLength.Name = "txtLength";
-      this.txtLength.Size = new Size(0xec, 0x15);
+      this.txtLength.Size = new Size(236, 21);
       this.txtLength.TabIndex = 4;
       this.txtLength.KeyPress += new KeyPressEventHandler(this.textBox_Int_KeyPress);
-      this.txtStart.Location = new Point(0x5f, 0x54);
+      this.txtStart.Location = new Point(95, 84);
       this.txtStart.MaxLength = 20;
       this.txtStart.Name = "txtStart";
-      this.txtStart.Size = new Size(0xec, 0x15);
+      this.txtStart.Size = new Size(236, 21);
       this.txtStart.TabIndex = 3;
       this.txtStart.KeyPress += new KeyPressEventHandler(this.textBox_Int_KeyPress);
-      this.txtBlockNum.Location = new Point(0x5f, 50);
-      this.txtBlockNum.MaxLength = 0x1000;
+      this.txtBlockNum.Location = new Point(95, 50);
+      this.txtBlockNum.MaxLength = 4096;
       this.txtBlockNum.Name = "txtBlockNum";
-      this.txtBlockNum.Size = new Size(0xec, 0x15);
+      this.txtBlockNum.Size = new Size(236, 21);
       this.txtBlockNum.TabIndex = 2;
       this.lblPermission.AutoSize = true;
-      this.lblPermission.Location = new Point(20, 0x9c);
+      this.lblPermission.Location = new Point(20, 156);
       this.lblPermission.Name = "lblPermission";
-      this.lblPermission.Size = new Size(0x29, 12);
-      this.lblPermission.TabIndex = 0x10;
+      this.lblPermission.Size = new Size(41, 12);
+      this.lblPermission.TabIndex = 16;
       this.lblPermission.Text = "权限：";
       this.lblLength.AutoSize = true;
-      this.lblLength.Location = new Point(20, 0x7a);
+      this.lblLength.Location = new Point(20, 122);
       this.lblLength.Name = "lblLength";
-      this.lblLength.Size = new Size(0x29, 12);
+      this.lblLength.Size = new Size(41, 12);
       this.lblLength.TabIndex = 15;
       this.lblLength.Text = "长度：";
       this.lblStart.AutoSize = true;
-      this.lblStart.Location = new Point(20, 0x58);
+      this.lblStart.Location = new Point(20, 88);
       this.lblStart.Name = "lblStart";
-      this.lblStart.Size = new Size(0x35, 12);
+      this.lblStart.Size = new Size(53, 12);
       this.lblStart.TabIndex = 14;
       this.lblStart.Text = "起始字：";
       this.lblBlockNum.AutoSize = true;
-      this.lblBlockNum.Location = new Point(20, 0x36);
+      this.lblBlockNum.Location = new Point(20, 54);
       this.lblBlockNum.Name = "lblBlockNum";
-      this.lblBlockNum.Size = new Size(0x29, 12);
+      this.lblBlockNum.Size = new Size(41, 12);
       this.lblBlockNum.TabIndex = 13;
       this.lblBlockNum.Text = "块号：";
       this.lblName.AutoSize = true;
       this.lblName.Location = new Point(20, 20);
       this.lblName.Name = "lblName";
-      this.lblName.Size = new Size(0x29, 12);
+      this.lblName.Size = new Size(41, 12);
       this.lblName.TabIndex = 12;
       this.lblName.Text = "名称：";
-      this.txtRemark.Location = new Point(0x5f, 0xb9);
+      this.txtRemark.Location = new Point(95, 185);
       this.txtRemark.MaxLength = 30;
       this.txtRemark.Name = "txtRemark";
-      this.txtRemark.Size = new Size(0xec, 0x15);
+      this.txtRemark.Size = new Size(236, 21);
       this.txtRemark.TabIndex = 6;
       this.lblRemark.AutoSize = true;
       this.lblRemark.Location = new Point(20, 190);
       this.lblRemark.Name = "lblRemark";
-      this.lblRemark.Size = new Size(0x29, 12);
-      this.lblRemark.TabIndex = 0x17;
+      this.lblRemark.Size = new Size(41, 12);
+      this.lblRemark.TabIndex = 23;
       this.lblRemark.Text = "说明：";
       this.cmbPermission.DropDownStyle = ComboBoxStyle.DropDownList;
       this.cmbPermission.FormattingEnabled = true;
       this.cmbPermission.Items.AddRange(new object[] { "Read", "Write", "ReadWrite" });
-      this.cmbPermission.Location = new Point(0x5f, 0x98);
+      this.cmbPermission.Location = new Point(95, 152);
       this.cmbPermission.Name = "cmbPermission";
-      this.cmbPermission.Size = new Size(0xec, 20);
+      this.cmbPermission.Size = new Size(236, 20);
       this.cmbPermission.TabIndex = 5;
       this.cbAutoRead.AutoSize = true;
-      this.cbAutoRead.Location = new Point(0x5f, 0xe1);
+      this.cbAutoRead.Location = new Point(95, 225);
       this.cbAutoRead.Name = "cbAutoRead";
-      this.cbAutoRead.Size = new Size(0x48, 0x10);
+      this.cbAutoRead.Size = new Size(72, 16);
       this.cbAutoRead.TabIndex = 7;
       this.cbAutoRead.Text = "自动读取";
       this.cbAutoRead.UseVisualStyleBackColor = true;
       this.btnCancel.DialogResult = DialogResult.Cancel;
-      this.btnCancel.Location = new Point(0x100, 0xdd);
+      this.btnCancel.Location = new Point(256, 221);
       this.btnCancel.Name = "btnCancel";
-      this.btnCancel.Size = new Size(0x4b, 0x17);
+      this.btnCancel.Size = new Size(75, 23);
       this.btnCancel.TabIndex = 9;
       this.btnCancel.Text = "取消(&C)";
       this.btnCancel.UseVisualStyleBackColor = true;
@@ -267,7 +267,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig {
       base.AutoScaleDimensions = new SizeF(6f, 12f);
       base.AutoScaleMode = AutoScaleMode.Font;
       this.CancelButton = this.btnCancel;
-      base.ClientSize = new Size(0x15f, 0x100);
+      base.ClientSize = new Size(351, 256);
       base.Controls.Add(this.btnCancel);
       base.Controls.Add(this.cbAutoRead);
       base.Controls.Add(this.cmbPermission);
