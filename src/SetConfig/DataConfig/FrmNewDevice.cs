@@ -191,12 +191,12 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                         {
                             continue;
                         }
-                        Assembly ass = Assembly.LoadFile(file.FullName);
-                        if (ass == null)
+                        Assembly assembly = Assembly.LoadFile(file.FullName);
+                        if (assembly == null)
                         {
                             continue;
                         }
-                        foreach (var type in ass.GetTypes())
+                        foreach (var type in assembly.GetTypes())
                         {
                             if (!typeof(BaseEquip).IsAssignableFrom(type))
                             {
@@ -347,8 +347,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         private void cmbBrand_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string brandInfo = string.Empty;
-            brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
+            string brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
 
             cmbModel.Items.Clear();
             cmbType.Items.Clear();
@@ -384,10 +383,8 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         private void cmbModel_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string brandInfo = string.Empty;
-            brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
-            string modelInfo = string.Empty;
-            modelInfo = (cmbModel.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
+            string brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
+            string modelInfo = (cmbModel.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
             cmbType.Items.Clear();
             if (string.IsNullOrWhiteSpace(brandInfo))
             {
@@ -435,17 +432,15 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             {
                 return;
             }
-            string brandInfo = string.Empty;
-            brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
-            string modelInfo = string.Empty;
-            modelInfo = (cmbModel.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
+            string brandInfo = (cmbBrand.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
+            string modelInfo = (cmbModel.SelectedItem as Item).Key.Replace(_selectDefault, string.Empty);
             Item cmbSelectedItem = cmbType.SelectedItem as Item;
 
             // The first row is a placeholder whose text equals the placeholder string. Choosing it
             // gives an empty directory in btnOk, which means no template.
-            ListViewItem item1 = lvDevice.Items.Add(_selectDefault);
-            item1.SubItems.Add("0");
-            item1.SubItems.Add(_selectDefault);
+            ListViewItem placeholder = lvDevice.Items.Add(_selectDefault);
+            placeholder.SubItems.Add("0");
+            placeholder.SubItems.Add(_selectDefault);
 
             if (cmbSelectedItem.Equip == null)
             {
@@ -459,20 +454,18 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
  
             string location = this.GetType().Assembly.Location;
 
-            string name;
-
             // Templates are the subfolders of <exe
             // dir>\Data\DeviceConfig\Zenrolor.Equips\Zenrolor.Equip.<brand>\EquipConfig.<model>\<ProjectWizardName>.
             // For example, brand "Abc", model "M1" and project "P" gives
             // ...\Zenrolor.Equip.Abc\EquipConfig.M1\P. The full path is kept in the zero-width
             // first column, and the folder name is shown as the remark.
-            name = Path.Combine(Path.GetDirectoryName(location), "Data\\DeviceConfig\\Zenrolor.Equips", "Zenrolor.Equip." + brandInfo, "EquipConfig." + modelInfo, configEquipFactory.ProjectWizardName);
-            var dirInfo2 = new DirectoryInfo(name);
-            if (!dirInfo2.Exists)
+            string path = Path.Combine(Path.GetDirectoryName(location), "Data\\DeviceConfig\\Zenrolor.Equips", "Zenrolor.Equip." + brandInfo, "EquipConfig." + modelInfo, configEquipFactory.ProjectWizardName);
+            var dirInfo = new DirectoryInfo(path);
+            if (!dirInfo.Exists)
             {
                 return;
             }
-            var dirArr = dirInfo2.GetDirectories();
+            var dirArr = dirInfo.GetDirectories();
             int n = 0 ;
             foreach (var childdir in dirArr)
             {
@@ -532,15 +525,15 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         private void txtInterval_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Only the digits 0 to 9, backspace (8) and '.' get through. A '.' still makes
+            // Only the digits 0 to 9, backspace and '.' get through. A '.' still makes
             // int.TryParse fail in btnOk, so the interval has to be a whole number of
             // milliseconds. MaxLength 10 can allow values above int.MaxValue, and TryParse rejects
             // those as well.
-            if (e.KeyChar >= 48 && e.KeyChar <= 57)
+            if (e.KeyChar >= '0' && e.KeyChar <= '9')
             {
                 return;
             }
-            if (e.KeyChar == 8 || e.KeyChar == '.')
+            if (e.KeyChar == '\b' || e.KeyChar == '.')
             {
                 return;
             }

@@ -87,7 +87,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.cmbFunction.Name = "cmbFunction";
             this.cmbFunction.Size = new System.Drawing.Size(240, 20);
             this.cmbFunction.TabIndex = 44;
-            this.cmbFunction.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.cmbFunction.SelectedIndexChanged += new System.EventHandler(this.cmbFunction_SelectedIndexChanged);
             // 
             // btnOk
             // 
@@ -296,7 +296,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             this.Name = "FrmNewVariable";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "添加设备变量";
-            this.Shown += new System.EventHandler(this.NewDataForm_Shown);
+            this.Shown += new System.EventHandler(this.FrmNewVariable_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
 

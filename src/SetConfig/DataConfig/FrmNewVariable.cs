@@ -67,15 +67,15 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         }
 
-        private void NewDataForm_Shown(object sender, EventArgs e)
+        private void FrmNewVariable_Shown(object sender, EventArgs e)
         {
-            IniComboBox1();
+            IniFormComboBox();
             // IniDefault must run after the combo is filled. Assigning cmbFunction.Text on a
             // DropDownList only selects a value that is already among the items.
             IniDefault();
         }
 
-        private void IniComboBox1()
+        private void IniFormComboBox()
         {
             // The default name is the first free "D<n>" starting at D1. For example, if D1 and D2
             // already exist, the loop stops at D3. For an edit, IniDefault runs after this and
@@ -129,18 +129,18 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
         //点击是只能输入数字
         private void textBox_Int_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Digits, backspace (8) and '.' get through. The '.' can reach the start and length
+            // Digits, backspace and '.' get through. The '.' can reach the start and length
             // boxes, where int.TryParse then rejects it on OK. Pasted text is not filtered here.
             if (e.KeyChar < '0' || e.KeyChar > '9')
             {
-                if (e.KeyChar != 8 && e.KeyChar != '.')
+                if (e.KeyChar != '\b' && e.KeyChar != '.')
                 {
                     e.Handled = true;
                 }
             }
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void cmbFunction_SelectedIndexChanged(object sender, EventArgs e)
         {
             IMath math = null;
             // The placeholder text is removed before the lookup, so choosing it finds no function

@@ -176,7 +176,6 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
         {
             string filePath = this.GetType().Assembly.Location;
 
-            List<string> files = new List<string>();
             // Only DLLs exactly one folder below this directory are scanned. A missing directory
             // leaves the list empty, so only the placeholder brand is offered.
             DirectoryInfo pinfo = new DirectoryInfo(Path.GetDirectoryName(filePath) + "\\Data\\DeviceConfig\\Zenrolor.Equips");
@@ -184,22 +183,22 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             {
                 return;
             }
-            DirectoryInfo[] equipFactorys = pinfo.GetDirectories();
-            foreach (var item in equipFactorys)
+            DirectoryInfo[] brandDirs = pinfo.GetDirectories();
+            foreach (var item in brandDirs)
             {
-                FileInfo[] equips = item.GetFiles();
-                foreach (var equip in equips)
+                FileInfo[] files = item.GetFiles();
+                foreach (var file in files)
                 {
                     // A DLL that fails to load or enumerate its types is written to the console
                     // and skipped, so one bad plugin does not stop the others.
                     try
                     {
                        
-                        if (equip.Extension.ToLower() != ".dll")
+                        if (file.Extension.ToLower() != ".dll")
                         {
                             continue;
                         }
-                         Assembly assembly = Assembly.LoadFile(equip.FullName);
+                         Assembly assembly = Assembly.LoadFile(file.FullName);
                     if (assembly == null)
                     {
                         continue;
@@ -223,29 +222,29 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                             name = name.Substring(preName.Length);
                             int index = 0;
                            
-                            CanUseEquip equipuse = new CanUseEquip();
-                            equipuse.AssemblyFile = equip.FullName;
+                            CanUseEquip canUseEquip = new CanUseEquip();
+                            canUseEquip.AssemblyFile = file.FullName;
                             index = name.IndexOf(".");
                             if (index < 0) continue;
                             string subName = name.Substring(0, index);
                             name = name.Substring(index + 1);
-                            equipuse.BrandName = subName;
-                            equipuse.BrandCaption = subName;
+                            canUseEquip.BrandName = subName;
+                            canUseEquip.BrandCaption = subName;
 
                             index = name.IndexOf(".");
                             if (index < 0) continue;
                             subName = name.Substring(0, index);
                             name=name.Substring(index + 1); 
                       
-                            equipuse.ModelName = subName;
-                            equipuse.ModelCaption = subName;
+                            canUseEquip.ModelName = subName;
+                            canUseEquip.ModelCaption = subName;
 
                             // Whatever follows the model segment becomes the connection name, dots
                             // included. So "B.M.C.D" yields connection "C.D".
                             subName = name;
-                            equipuse.ConnName = subName;
-                            equipuse.ConnCaption = subName;
-                            CanUseEquipList.Add(equipuse);
+                            canUseEquip.ConnName = subName;
+                            canUseEquip.ConnCaption = subName;
+                            CanUseEquipList.Add(canUseEquip);
                     }
                 }
                     }
@@ -288,9 +287,9 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                 bool find = false;
                 // Several plugins can share a brand, so each brand is added only once, compared by
                 // key.
-                foreach (var ss in comboBox1.Items)
+                foreach (var backItem in comboBox1.Items)
                 {
-                    if (((Item)ss).Key == item.BrandName)
+                    if (((Item)backItem).Key == item.BrandName)
                     {
                         find=true;
                         break;
@@ -502,9 +501,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string brandName = string.Empty;
-            brandName = ((Item)this.comboBox1.SelectedItem).Key;
-            brandName = brandName.Replace(this._selectDefault, string.Empty);
+            string brandName = ((Item)this.comboBox1.SelectedItem).Key.Replace(this._selectDefault, string.Empty);
 
             this.comboBox2.Items.Clear();
             this.comboBox3.Items.Clear();
@@ -521,9 +518,9 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                 if (item.BrandName == brandName )
                 {
                     // Models are de-duplicated within the chosen brand, just as brands are.
-                    foreach (var ss in comboBox2.Items)
+                    foreach (var backItem in comboBox2.Items)
                     {
-                        if (((Item)ss).Key == item.ModelName)
+                        if (((Item)backItem).Key == item.ModelName)
                         {
                             find = true;
                             break;
@@ -546,13 +543,9 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
 
         private void comboBox2_SelectedIndexChanged(object sender, EventArgs e)
         {
-                string brandName = string.Empty;
-                brandName = ((Item)this.comboBox1.SelectedItem).Key;
-                brandName = brandName.Replace(this._selectDefault, string.Empty);
+                string brandName = ((Item)this.comboBox1.SelectedItem).Key.Replace(this._selectDefault, string.Empty);
 
-                string modelName = string.Empty;
-                modelName = ((Item)this.comboBox2.SelectedItem).Key;
-                modelName = modelName.Replace(this._selectDefault, string.Empty);
+                string modelName = ((Item)this.comboBox2.SelectedItem).Key.Replace(this._selectDefault, string.Empty);
 
                 this.comboBox3.Items.Clear();
 
@@ -571,9 +564,9 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                    
                     if (item.BrandName == brandName && item.ModelName == modelName)
                     {
-                        foreach (var ss in comboBox3.Items)
+                        foreach (var backItem in comboBox3.Items)
                         {
-                            if (((Item)ss).Key == item.ConnName)
+                            if (((Item)backItem).Key == item.ConnName)
                             {
                                 find = true;
                                 break;
@@ -612,28 +605,20 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             if (ConnType != null)
             {
 
-                string brandName = string.Empty;
-                brandName = ((Item)this.comboBox1.SelectedItem).Key;
-                brandName = brandName.Replace(this._selectDefault, string.Empty);
+                string brandName = ((Item)this.comboBox1.SelectedItem).Key.Replace(this._selectDefault, string.Empty);
 
-                string modelName = string.Empty;
-                modelName = ((Item)this.comboBox2.SelectedItem).Key;
-                modelName = modelName.Replace(this._selectDefault, string.Empty);
+                string modelName = ((Item)this.comboBox2.SelectedItem).Key.Replace(this._selectDefault, string.Empty);
 
-                string conTypeName = string.Empty;
-
-                var equip = ((Item)this.comboBox3.SelectedItem);
-                conTypeName = equip.Key;
-                conTypeName = conTypeName.Replace(this._selectDefault, string.Empty);
+                var connItem = (Item)this.comboBox3.SelectedItem;
 
                 // The first row is the "no template" choice, numbered "0". Its text is the
                 // placeholder, which button1_Click strips to empty.
-                ListViewItem udefextInit = this.listViewEquip.Items.Add(this._selectDefault);
-                udefextInit.SubItems.Add("0");
-                udefextInit.SubItems.Add(this._selectDefault);
+                ListViewItem placeholder = this.listViewEquip.Items.Add(this._selectDefault);
+                placeholder.SubItems.Add("0");
+                placeholder.SubItems.Add(this._selectDefault);
                 // The placeholder connection item carries no CanUseEquip, so no templates are
                 // listed for it.
-                if (equip.Equip == null)
+                if (connItem.Equip == null)
                 {
                     return;
                 }
