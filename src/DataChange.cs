@@ -86,11 +86,11 @@ namespace Zenrolor.Equips
                 return null;
             // LoadFile needs an absolute path. A missing file is caught just above, but a file
             // that is not an assembly throws rather than returning null.
-            Assembly AssemblyObj = Assembly.LoadFile(fileName);
-            if (AssemblyObj == null)
+            Assembly assembly = Assembly.LoadFile(fileName);
+            if (assembly == null)
                 return null;
 
-            Type type = AssemblyObj.GetType(className);
+            Type type = assembly.GetType(className);
             if (type == null)
                 return null;
 
@@ -105,15 +105,15 @@ namespace Zenrolor.Equips
         /// <param name="fileName">检查方法程序集</param>
         /// <param name="className">检查方法类</param>
         /// <returns>初始化数据校验委托类</returns>
-        private DataChanged getDataChanging(string fileName, string className)
+        private DataChanged getDataChanged(string fileName, string className)
         {
             if (!File.Exists(fileName))
                 return null;
-            Assembly AssemblyObj = Assembly.LoadFile(fileName);
-            if (AssemblyObj == null)
+            Assembly assembly = Assembly.LoadFile(fileName);
+            if (assembly == null)
                 return null;
 
-            Type type = AssemblyObj.GetType(className);
+            Type type = assembly.GetType(className);
             if (type == null)
                 return null;
 
@@ -131,7 +131,7 @@ namespace Zenrolor.Equips
             foreach (XmlElement node in config.DocumentElement.SelectNodes("Changed"))
             {
                 if (node.GetAttribute("key") == key)
-                    return getDataChanging(FullPath(node), node.GetAttribute("class"));
+                    return getDataChanged(FullPath(node), node.GetAttribute("class"));
             }
             return null;
         }

@@ -16,12 +16,12 @@ namespace Zenrolor.Equips
             set { dataChanged = value; }
         }
 
-        private string dataChangingkey;
+        private string dataChangingKey;
 
         protected string DataChangingKey
         {
-            get { return dataChangingkey; }
-            set { dataChangingkey = value; }
+            get { return dataChangingKey; }
+            set { dataChangingKey = value; }
         }
 
         /// <summary>

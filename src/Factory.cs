@@ -57,13 +57,13 @@ namespace Zenrolor.Equips
 		#region -  相关属性  –
 
 		private string _configFile = string.Empty;
-		private string _workbenchTitle;
+		private string _projectWizardName;
 		private Dictionary<string, BaseEquip> _allEquips;
 		private Dictionary<string, ConfigEquip> _allConfigEquip;
 		public string ProjectWizardName
 		{
-			get { return _workbenchTitle; }
-			set { _workbenchTitle = value; }
+			get { return _projectWizardName; }
+			set { _projectWizardName = value; }
 		}
 		public Dictionary<string, BaseEquip> AllEquips
 		{
@@ -224,12 +224,11 @@ namespace Zenrolor.Equips
 		/// <param name="workbench">工作台</param>
 		public void ManageEquip(IWorkbench workbench)
 		{
-			string wizardName = ProjectWizardName;
 			// The open form is reused, and a new one is built only if none exists or the old one
 			// was disposed. The form keeps the config path from the time it was built.
 			if (dataform == null || dataform.IsDisposed)
 			{
-				dataform = new DataConfigForm(_configFile, wizardName);
+				dataform = new DataConfigForm(_configFile, ProjectWizardName);
 			}
 			dataform.InitializeConfigInfo();
 
@@ -269,8 +268,6 @@ namespace Zenrolor.Equips
 		/// </summary>
 		public void ReadConfig()
 		{
-			string wizardName = ProjectWizardName;
-
 			if (AllEquips == null)
 			{
 				AllEquips = new Dictionary<string, BaseEquip>();
@@ -280,7 +277,7 @@ namespace Zenrolor.Equips
 			// open with nothing left to reach them.
 			AllReadStop();
 			AllEquips.Clear();
-			ConfigEquipFactory configFactory = new ConfigEquipFactory(_configFile, wizardName);
+			ConfigEquipFactory configFactory = new ConfigEquipFactory(_configFile, ProjectWizardName);
 
             this.AllConfigEquip = configFactory.GetAllConfigEquip();
 

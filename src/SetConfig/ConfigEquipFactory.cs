@@ -156,16 +156,16 @@ namespace Zenrolor.Equips.SetConfig
             // The empty root element is built in memory; the file is written only once the whole
             // document is complete, so a failure below leaves the previous configuration intact.
             MemoryStream stream = new MemoryStream();
-            XmlTextWriter Writer = new XmlTextWriter(stream, Encoding.UTF8);
-            Writer.WriteStartDocument();
-            Writer.WriteStartElement("EquipFactory");
-            Writer.WriteEndElement();
-            Writer.WriteEndDocument();
-            Writer.Flush();
+            XmlTextWriter writer = new XmlTextWriter(stream, Encoding.UTF8);
+            writer.WriteStartDocument();
+            writer.WriteStartElement("EquipFactory");
+            writer.WriteEndElement();
+            writer.WriteEndDocument();
+            writer.Flush();
             stream.Position = 0;
             doc.Load(stream);
-            Writer.Close();
-            XmlNode Equipfactory = doc.DocumentElement;
+            writer.Close();
+            XmlNode equipFactory = doc.DocumentElement;
             foreach (ConfigEquip equip in AllEquips.Values)
             {
                 //<Equip>
@@ -194,7 +194,7 @@ namespace Zenrolor.Equips.SetConfig
                         xmlEquip.SetAttribute("groupRange", equip.GroupRange.Trim());
                     }
                 }
-                Equipfactory.AppendChild(xmlEquip);
+                equipFactory.AppendChild(xmlEquip);
                 //<main  >
                 XmlElement xmlMain;
                 xmlMain = doc.CreateElement("Main");
@@ -283,13 +283,13 @@ namespace Zenrolor.Equips.SetConfig
                     XmlElement xmlDataElement = doc.CreateElement("Data");
                     xmlElementGroup.AppendChild(xmlDataElement);
 
-                    foreach (Data denterItem in group.Data.Values)
+                    foreach (Data dataItem in group.Data.Values)
                     {
 
                         //<Data name="Name" remark="名称" max="Long" start="0" len="32"  method="字符相接"  runname="" />
                         XmlElement xmlElementData = doc.CreateElement("Data");
                         xmlDataElement.AppendChild(xmlElementData);
-                        PropertyInfo[] dataInfo = denterItem.GetType().GetProperties();
+                        PropertyInfo[] dataInfo = dataItem.GetType().GetProperties();
                         foreach (PropertyInfo prop in dataInfo)
                         {
                             // Runtime-only values and the derived KeyName are not saved; KeyName
@@ -315,9 +315,9 @@ namespace Zenrolor.Equips.SetConfig
                                 continue;
                             }
                             string val = string.Empty;
-                            if (prop.GetValue(denterItem, null) != null)
+                            if (prop.GetValue(dataItem, null) != null)
                             {
-                                val = prop.GetValue(denterItem, null).ToString();
+                                val = prop.GetValue(dataItem, null).ToString();
                             }
                             // Attribute names are lowercased to match the lowercase lookups in
                             // GetNodeAttributeValue.
@@ -355,7 +355,7 @@ namespace Zenrolor.Equips.SetConfig
                 XmlAttribute xmlAttribute = node.Attributes[attribute.ToLower()];
                 if ((null != xmlAttribute) && (null != xmlAttribute.Value))
                 {
-                    value = xmlAttribute.Value.ToString().Trim();
+                    value = xmlAttribute.Value.Trim();
                 }
             }
             catch (System.Exception ex)
@@ -473,10 +473,10 @@ namespace Zenrolor.Equips.SetConfig
         /// <returns></returns>
         private Dictionary<string, BaseEquip> ReadBaseEquip(bool isConfigEquip)
         {
-            Dictionary<string, BaseEquip> _allEquip = new Dictionary<string, BaseEquip>();
+            Dictionary<string, BaseEquip> allEquip = new Dictionary<string, BaseEquip>();
             if (!File.Exists(_configFile))
             {
-                return _allEquip;
+                return allEquip;
             }
             XmlDocument doc = new XmlDocument();
             doc.Load(_configFile);
@@ -490,40 +490,40 @@ namespace Zenrolor.Equips.SetConfig
                     {
                         // Every child of the root must have a name attribute; a comment node or an
                         // element without it throws here.
-                        string equipName = nodeEquip.Attributes["name"].Value.ToString();
-                        ParseEquip(equipName, isConfigEquip, _allEquip, nodeEquip);
+                        string equipName = nodeEquip.Attributes["name"].Value;
+                        ParseEquip(equipName, isConfigEquip, allEquip, nodeEquip);
                     }//End Equip
                 }
             }
-            return _allEquip;
+            return allEquip;
         }
 
-        private void ParseEquip(string equipName, bool isConfigEquip, Dictionary<string, BaseEquip> Result, XmlNode EquipNode)
+        private void ParseEquip(string equipName, bool isConfigEquip, Dictionary<string, BaseEquip> result, XmlNode equipNode)
         {
             ConfigEquip equip = new ConfigEquip();	//设备集合，用设备名管理设备集合
             equip.Name = equipName;
             // The project attribute is required when reading, and SaveConfig always writes it,
             // even when empty.
-            equip.Project = EquipNode.Attributes["project"].Value.ToString();
-            if ((EquipNode.Attributes["isEnableGroup"] == null) || string.IsNullOrEmpty(EquipNode.Attributes["isEnableGroup"].Value))
+            equip.Project = equipNode.Attributes["project"].Value;
+            if ((equipNode.Attributes["isEnableGroup"] == null) || string.IsNullOrEmpty(equipNode.Attributes["isEnableGroup"].Value))
             {
                 equip.IsEnableGroup = false;
                 equip.GroupRange = string.Empty;
             } 
             else
             {
-                string strGroupBoo = EquipNode.Attributes["isEnableGroup"].Value.Trim();
-                bool groupBoo = false;
+                string strEnableGroup = equipNode.Attributes["isEnableGroup"].Value.Trim();
+                bool enableGroup = false;
                 // Any value other than a case-insensitive "true" leaves grouping off.
-                bool.TryParse(strGroupBoo, out groupBoo);
-                equip.IsEnableGroup = groupBoo;
-                if(null == EquipNode.Attributes["groupRange"])
+                bool.TryParse(strEnableGroup, out enableGroup);
+                equip.IsEnableGroup = enableGroup;
+                if(null == equipNode.Attributes["groupRange"])
                 {
                     equip.GroupRange = string.Empty;
                 }
                 else
                 {
-                    string groupRange = EquipNode.Attributes["groupRange"].Value.Trim();
+                    string groupRange = equipNode.Attributes["groupRange"].Value.Trim();
                     if (!string.IsNullOrEmpty(groupRange))
                     {
                         equip.GroupRange = groupRange;
@@ -534,27 +534,27 @@ namespace Zenrolor.Equips.SetConfig
             //main
             string tmpValue = string.Empty;
             equip.Main.Equip = equip;
-            GetFirstNodeValue(EquipNode, ".//Main//Brand[@value]", "value", true, out tmpValue);
+            GetFirstNodeValue(equipNode, ".//Main//Brand[@value]", "value", true, out tmpValue);
             equip.Main.Brand = tmpValue;
-            GetFirstNodeValue(EquipNode, ".//Main//Model[@value]", "value", true, out tmpValue);
+            GetFirstNodeValue(equipNode, ".//Main//Model[@value]", "value", true, out tmpValue);
             equip.Main.Model = tmpValue;
-            GetFirstNodeValue(EquipNode, ".//Main//ReadHz[@value]", "value", true, out tmpValue);
+            GetFirstNodeValue(equipNode, ".//Main//ReadHz[@value]", "value", true, out tmpValue);
             int intTmpValue = 0;
             if (int.TryParse(tmpValue, out intTmpValue))
             {
                 equip.Main.ReadHz = intTmpValue;
             }
-            GetFirstNodeValue(EquipNode, ".//Main//UnitLen[@value]", "value", true, out tmpValue);
+            GetFirstNodeValue(equipNode, ".//Main//UnitLen[@value]", "value", true, out tmpValue);
             intTmpValue = 0;
             if (int.TryParse(tmpValue, out intTmpValue))
             {
                 equip.Main.UnitLen = intTmpValue;
             }
-            GetFirstNodeValue(EquipNode, ".//Main//Connection[@mode]", "mode", true, out tmpValue);
+            GetFirstNodeValue(equipNode, ".//Main//Connection[@mode]", "mode", true, out tmpValue);
             // The connection node is passed to the factory as a whole so it can rebuild the type
             // from the mode attribute and child elements; a missing Connection node fails at index
             // 0.
-            XmlNode xmlNodeConn = EquipNode.SelectNodes(".//Main//Connection[@mode]")[0];
+            XmlNode xmlNodeConn = equipNode.SelectNodes(".//Main//Connection[@mode]")[0];
             equip.Main.ConnType = Factory.Instance.GetConfig(xmlNodeConn);
             try
             {
@@ -562,7 +562,7 @@ namespace Zenrolor.Equips.SetConfig
                 Zenrolor.Equips.Connection.Default.ConnType connType = equip.Main.ConnType as Zenrolor.Equips.Connection.Default.ConnType;
                 if (null != connType)
                 {
-                    GetFirstNodeValue(EquipNode, ".//Main//Connection//IP[@value]", "value", true, out tmpValue);
+                    GetFirstNodeValue(equipNode, ".//Main//Connection//IP[@value]", "value", true, out tmpValue);
                     equip.Main.ConnType = connType;
                 }
             }
@@ -572,7 +572,7 @@ namespace Zenrolor.Equips.SetConfig
             }
 
             //group
-            XmlNodeList xmlGroup = EquipNode.SelectNodes(".//Group")[0].ChildNodes;
+            XmlNodeList xmlGroup = equipNode.SelectNodes(".//Group")[0].ChildNodes;
             foreach (XmlNode xmlElement in xmlGroup)
             {
                 Group group = new Group();
@@ -640,10 +640,10 @@ namespace Zenrolor.Equips.SetConfig
                         }
                         if (GetNodeAttributeValue(fsData, "subtractor", false, out tmpValue))
                         {
-                            double dblMaxValue = 0;
-                            if (double.TryParse(tmpValue, out dblMaxValue))
+                            double dblSubtractor = 0;
+                            if (double.TryParse(tmpValue, out dblSubtractor))
                             {
-                                data.Subtractor = dblMaxValue.ToString();
+                                data.Subtractor = dblSubtractor.ToString();
                             }
                         }
                     GetNodeAttributeValue(fsData, "start", true, out tmpValue);
@@ -739,27 +739,27 @@ namespace Zenrolor.Equips.SetConfig
                             }
                             #endregion
                             //加入字典项
-                            Result.Add(newEquipName, newBaseEquip);
+                            result.Add(newEquipName, newBaseEquip);
                         }   //end foreach
                     }
                     else
                     {
                         // An empty or null index list falls back to adding the unconverted grouped
                         // definition under its base name.
-                        Result.Add(equip.Name, equip);
+                        result.Add(equip.Name, equip);
                     }
                 }
                 else
                 {
-                    BaseEquip equip2 = ToEquip(equip);
+                    BaseEquip plugInEquip = ToEquip(equip);
                     //加入字典项
-                    Result.Add(equip2.Name, equip2);
+                    result.Add(plugInEquip.Name, plugInEquip);
                 }
             }
             else
             {
                 //加入字典项
-                Result.Add(equip.Name, equip);
+                result.Add(equip.Name, equip);
             }
         }
         #endregion
@@ -779,10 +779,9 @@ namespace Zenrolor.Equips.SetConfig
             CurrentEquip = null;
             CurrentGroup = null;
             CurrentData = null;
-            Dictionary<string, BaseEquip> equips = new Dictionary<string, BaseEquip>();
             // Reading in configuration mode returns ConfigEquip objects only, so the "as" cast
             // here does not produce null.
-            equips = ReadBaseEquip(true);
+            Dictionary<string, BaseEquip> equips = ReadBaseEquip(true);
             foreach (BaseEquip equip in equips.Values)
             {
                 AllEquips.Add(equip.Name, equip as ConfigEquip);
@@ -813,8 +812,7 @@ namespace Zenrolor.Equips.SetConfig
                 CurrentEquip = null;
                 CurrentGroup = null;
                 CurrentData = null;
-                Dictionary<string, BaseEquip> equips = new Dictionary<string, BaseEquip>();
-                equips = ReadBaseEquip(true);
+                Dictionary<string, BaseEquip> equips = ReadBaseEquip(true);
                 foreach (BaseEquip equip in equips.Values)
                 {
                     AllEquips.Add(equip.Name, equip as ConfigEquip);

@@ -24,7 +24,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
             }
         }
 
-        private string _PlcSchemaFilePath = "PlcSchema.xml";
+        private string _plcSchemaFileName = "PlcSchema.xml";
 
         private static PlcSchema _this;
         /// <summary>
@@ -49,7 +49,7 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
         {
             // If ProjectPath is empty, this is the bare file name and resolves against the working
             // directory.
-            return Path.Combine(_projectPath, _PlcSchemaFilePath);
+            return Path.Combine(_projectPath, _plcSchemaFileName);
         }
 
         public void UpdateNodeValueToPlcSchema(string equip,string field)
@@ -70,9 +70,9 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                         // Without a PmtRecipe node nothing is written and nothing is logged.
                         return;
                     }
-                    XmlNodeList xmlnodelsit = node.SelectNodes(".//add[@equip]");
+                    XmlNodeList xmlNodeList = node.SelectNodes(".//add[@equip]");
                     bool isUpdate = false;
-                    foreach (XmlNode xmlNode in xmlnodelsit)
+                    foreach (XmlNode xmlNode in xmlNodeList)
                     {
                         // Only the first matching equip is updated, and the match is
                         // case-sensitive. An entry without a field attribute throws here.
@@ -86,14 +86,14 @@ namespace Zenrolor.Equips.SetConfig.DataConfig
                     // No match, so a new add element is appended with both attributes.
                     if (!isUpdate)
                     {
-                        XmlElement xe = xmldoc.CreateElement("add");
-                        XmlAttribute xea1 = xmldoc.CreateAttribute("equip");
-                        xea1.Value = equip;
-                        XmlAttribute xea2 = xmldoc.CreateAttribute("field");
-                        xea2.Value = field;
-                        xe.Attributes.Append(xea1);
-                        xe.Attributes.Append(xea2);
-                        node.AppendChild(xe);
+                        XmlElement addElement = xmldoc.CreateElement("add");
+                        XmlAttribute equipAttribute = xmldoc.CreateAttribute("equip");
+                        equipAttribute.Value = equip;
+                        XmlAttribute fieldAttribute = xmldoc.CreateAttribute("field");
+                        fieldAttribute.Value = field;
+                        addElement.Attributes.Append(equipAttribute);
+                        addElement.Attributes.Append(fieldAttribute);
+                        node.AppendChild(addElement);
                     }
                     // Saves over the same file, so the document's own formatting is rewritten.
                     xmldoc.Save(settingFilePath);
