@@ -614,23 +614,23 @@ namespace Zenrolor.Equips.SetConfig
                 }
                 // Group names must be unique within an equipment; a duplicate makes Add throw.
                 equip.Group.Add(group.Name, group);
-                XmlNodeList fsDatas = xmlElement.SelectNodes(".//Data")[0].ChildNodes;
-                foreach (XmlNode fsData in fsDatas)
+                XmlNodeList xmlDatas = xmlElement.SelectNodes(".//Data")[0].ChildNodes;
+                foreach (XmlNode xmlData in xmlDatas)
                 {
                     Data data = new Data();
                     data.Group = group;
-                    GetNodeAttributeValue(fsData, "name", true, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "name", true, out tmpValue);
                     data.Name = tmpValue;
                     // KeyName has the form "Equip.Group.Data", e.g. "Line.G1.Total", and the
                     // numbered copies depend on this format.
                     data.KeyName = equip.Name + "." + group.Name + "." + data.Name;
-                    GetNodeAttributeValue(fsData, "remark", false, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "remark", false, out tmpValue);
                     data.Remark = tmpValue;
-                    GetNodeAttributeValue(fsData, "runname", false, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "runname", false, out tmpValue);
                     data.RunName = tmpValue;
                         // Max and subtractor are kept only when they parse as numbers; otherwise
                         // the Data defaults are left unchanged.
-                        if (GetNodeAttributeValue(fsData, "max", false, out tmpValue))
+                        if (GetNodeAttributeValue(xmlData, "max", false, out tmpValue))
                         {
                             double dblMaxValue = 0;
                             if (double.TryParse(tmpValue, out dblMaxValue))
@@ -638,7 +638,7 @@ namespace Zenrolor.Equips.SetConfig
                                 data.Max = dblMaxValue.ToString();
                             }
                         }
-                        if (GetNodeAttributeValue(fsData, "subtractor", false, out tmpValue))
+                        if (GetNodeAttributeValue(xmlData, "subtractor", false, out tmpValue))
                         {
                             double dblSubtractor = 0;
                             if (double.TryParse(tmpValue, out dblSubtractor))
@@ -646,13 +646,13 @@ namespace Zenrolor.Equips.SetConfig
                                 data.Subtractor = dblSubtractor.ToString();
                             }
                         }
-                    GetNodeAttributeValue(fsData, "start", true, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "start", true, out tmpValue);
                     data.Start = Convert.ToInt32(tmpValue);
-                    GetNodeAttributeValue(fsData, "len", true, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "len", true, out tmpValue);
                     data.Len = Convert.ToInt32(tmpValue);
-                    GetNodeAttributeValue(fsData, "method", false, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "method", false, out tmpValue);
                     data.Method = tmpValue;
-                    GetNodeAttributeValue(fsData, "issave", false, out tmpValue);
+                    GetNodeAttributeValue(xmlData, "issave", false, out tmpValue);
                     if (!string.IsNullOrWhiteSpace(tmpValue))
                     {
                         data.IsSave = tmpValue.ToLower().Trim() == "true";
